@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Sdl.LanguagePlatform.Core;
 using Sdl.LanguagePlatform.TranslationMemory;
@@ -115,8 +116,8 @@ namespace CyvaRex.Tests
         public void OnlyListedPairsAreServedWithTheirCodes()
         {
             ITranslationProvider provider = new ListTranslationProviderFactory().CreateTranslationProvider(new Uri("cyvarex:///?" + Refused), null, null);
-            LanguagePair listed = new LanguagePair(new System.Globalization.CultureInfo("de-DE"), new System.Globalization.CultureInfo("en-US"));
-            LanguagePair unlisted = new LanguagePair(new System.Globalization.CultureInfo("en-US"), new System.Globalization.CultureInfo("ja-JP"));
+            LanguagePair listed = new LanguagePair(new CultureInfo("de-DE"), new CultureInfo("en-US"));
+            LanguagePair unlisted = new LanguagePair(new CultureInfo("en-US"), new CultureInfo("ja-JP"));
 
             Assert.True(provider.SupportsLanguageDirection(listed));
             provider.GetLanguageDirection(listed);
