@@ -25,5 +25,10 @@ namespace CyvaRex
         public string Ignoretag { get; set; }
         public string Sourcelangcode { get; set; }
         public string Targetlangcode { get; set; }
+
+        public ListTranslationOptions Copy()
+        {
+            return (ListTranslationOptions)this.MemberwiseClone();
+        }
     }
 }

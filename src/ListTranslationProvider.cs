@@ -32,6 +32,8 @@ namespace CyvaRex
             {
                 throw new ArgumentException("Language pair not supported: " + languageDirection.SourceCulture.Name + " to " + languageDirection.TargetCulture.Name);
             }
+            // Each direction keeps a copy of its own, so a later pair leaves its codes alone.
+            this.Options = this.Options.Copy();
             this.Options.Sourcelangcode = codes[0];
             this.Options.Targetlangcode = codes[1];
             return new ListTranslationProviderLanguageDirection(this, languageDirection);

@@ -54,7 +54,7 @@ namespace CyvaRex
             string processed = text;
             Regex TreatAsWhiteSpace = new Regex(@"&8203;");
             string result = TreatAsWhiteSpace.Replace(text, "?");
-            return processed;
+            return result;
         }
 
         /// <summary>
@@ -121,9 +121,9 @@ namespace CyvaRex
                                     {
                                         foreach (List<string> str in mt_list)
                                         {
-                                            // mtseg is never cleared, so the fallback target for
-                                            // the n-th suggestion holds suggestions one to n
-                                            // joined together.
+                                            // Each suggestion gets a segment of its own, so its
+                                            // fallback target holds only that suggestion.
+                                            mtseg = new Segment(this._languageDirection.TargetCulture);
                                             mtseg.Add(str[1]);
                                             results.Add(_CreateResult(segment, mtseg, src, str[1]));
                                         }
@@ -156,8 +156,8 @@ namespace CyvaRex
                 CyvaRexTranslationProviderTagPlacer tagPlacer = new CyvaRexTranslationProviderTagPlacer(s_segment);
 
                 translationUnit.SourceSegment = s_segment;
-                // When the tags cannot be placed into the suggestion, the accumulated plain
-                // segment is used instead.
+                // When the tags cannot be placed into the suggestion, its plain segment is used
+                // instead.
                 if (tagPlacer.CheckTarget(nextTerm))
                 {
                     t_segment = tagPlacer.GetTaggedSegment(nextTerm).Duplicate();

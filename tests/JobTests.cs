@@ -1,6 +1,8 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Sdl.LanguagePlatform.Core;
 using Sdl.LanguagePlatform.TranslationMemory;
 using Sdl.LanguagePlatform.TranslationMemoryApi;
@@ -23,6 +25,23 @@ namespace CyvaRex.Tests
             Segment target = results.Single().MemoryTranslationUnit.TargetSegment;
             Assert.Equal("klicken <e\\1/>hier<e\\2/> jetzt", target.ToString());
             Assert.Equal(new[] { 1, 2 }, target.Elements.OfType<Tag>().Select(t => t.Number));
+
+            // Two suggestions that lost the tags: each falls back to its own plain text.
+            WebApplication twoRows = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            twoRows.MapPost("/translate", () => Results.Json(new[] { new[] { "s", "erste" }, new[] { "s", "zweite" } }));
+            twoRows.StartAsync().Wait();
+            string service = Environment.GetEnvironmentVariable("CYVAREX_API_URL");
+            Environment.SetEnvironmentVariable("CYVAREX_API_URL", twoRows.Urls.First() + "/translate");
+            try
+            {
+                results = Host.Direction(Account + "554").SearchSegment(Host.Normal(), Host.Segment("Click ", 1, "here"));
+                Assert.Equal(new[] { "erste", "zweite" }, results.Select(r => r.MemoryTranslationUnit.TargetSegment.ToString()));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CYVAREX_API_URL", service);
+                twoRows.StopAsync().Wait();
+            }
         }
 
         [Fact]
@@ -52,6 +71,16 @@ namespace CyvaRex.Tests
 
             Assert.Equal("oeffnen die Datei", Host.Target(direction.SearchText(Host.Normal(), "open the file")));
             Assert.Empty(direction.SearchText(concordance, "open the file"));
+        }
+
+        [Fact]
+        public void EachDirectionSendsTheCodesOfItsOwnPair()
+        {
+            ITranslationProvider provider = new ListTranslationProviderFactory().CreateTranslationProvider(new Uri("cyvarex:///?" + Account + "554"), null, null);
+            ITranslationProviderLanguageDirection toGerman = provider.GetLanguageDirection(new LanguagePair(new CultureInfo("en-US"), new CultureInfo("de-DE")));
+            provider.GetLanguageDirection(new LanguagePair(new CultureInfo("en-US"), new CultureInfo("fr-FR")));
+
+            Assert.Equal("klicken hier", Host.Target(toGerman.SearchSegment(Host.Normal(), Host.Segment("Click here"))));
         }
 
         [Fact]
