@@ -158,14 +158,12 @@ namespace CyvaRex
         /// </summary>
         public static string ModifyTag(string textLine)
         {
-            String resultSource = textLine;
-            resultSource = new Regex(@"<e([0-9]+)([\s\S]+)\/>").Replace(textLine, new MatchEvaluator(ReplaceNumbertoeSymbol));
-            return resultSource;
+            return new Regex(@"<e([0-9]+)([\s\S]+)\/>").Replace(textLine, new MatchEvaluator(ReplaceNumbertoeSymbol));
         }
 
         private static string ReplaceNumbertoeSymbol(Match m)
         {
-            return m.Groups[1].Value.ToString() + " e" + m.Groups[2].Value.ToString();
+            return m.Groups[1].Value + " e" + m.Groups[2].Value;
         }
 
         public static string createSalt(int length)
@@ -198,9 +196,9 @@ namespace CyvaRex
             byte[] hashBytes = new MD5CryptoServiceProvider().ComputeHash(bytes);
             StringBuilder hashstring = new StringBuilder();
 
-            foreach (byte bytes1 in hashBytes)
+            foreach (byte hashByte in hashBytes)
             {
-                hashstring.Append(bytes1.ToString("x2"));
+                hashstring.Append(hashByte.ToString("x2"));
             }
             return hashstring.ToString();
         }
@@ -246,12 +244,9 @@ namespace CyvaRex
 
         public string buidSign(string appkey, string appsecret, string source, string salt, string timestamp)
         {
-            string rt = "";
-
             // The signature depends on this exact order of parts, and the source enters only as
             // its MD5 hex.
-            rt = computeSha256Hash(appkey + MD5(source) + salt + timestamp + appsecret);
-            return rt;
+            return computeSha256Hash(appkey + MD5(source) + salt + timestamp + appsecret);
         }
         public static int getDictIndex(Dictionary<string, int> dict, string key)
         {
