@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 
 using Sdl.LanguagePlatform.Core;
-using CyvaRex;
 using System.Web;
 
 namespace CyvaRex
@@ -49,10 +48,9 @@ namespace CyvaRex
         }
 
         //decode xml-encoded text
-        private string decodeText(string o)
+        private string decodeText(string text)
         {
-            o = HttpUtility.HtmlDecode(o);
-            return o;
+            return HttpUtility.HtmlDecode(text);
         }
 
         //create map that connects xml-encoded versions of tags to sdl tags
@@ -85,8 +83,7 @@ namespace CyvaRex
                         // not restored twice.
                         if (!prevText.Trim().Equals(""))
                         {
-                            // Example: previous text "Click  " gives numPadding 2 and padLeft "
-                            // ".
+                            // Example: previous text "Click  " gives numPadding 2 and padLeft "  ".
                             int numPadding = prevText.Length - prevText.TrimEnd().Length;
                             newTag.padLeft = prevText.Substring(prevText.Length - numPadding);
                         }
@@ -188,14 +185,12 @@ namespace CyvaRex
         private string[] splitTranslation()
         {
             //set split to tag regex
-            string currentText = returnedText;
             // The capture group makes Regex.Split keep the matched tag strings in the result, so
             // they can be looked up in the tag map.
             Regex splitRegex = new Regex(@"(<e\\[0-9]+/>)");
 
             //split using regex, return elements
-            string[] subSegments = splitRegex.Split(currentText);
-            return subSegments;
+            return splitRegex.Split(returnedText);
         }
     }
 }
