@@ -51,10 +51,8 @@ namespace CyvaRex
 
         private string ReplaceTreatCharacter(string text)
         {
-            string processed = text;
             Regex TreatAsWhiteSpace = new Regex(@"&8203;");
-            string result = TreatAsWhiteSpace.Replace(text, "?");
-            return result;
+            return TreatAsWhiteSpace.Replace(text, "?");
         }
 
         /// <summary>
@@ -185,10 +183,9 @@ namespace CyvaRex
             translationUnit.ResourceId = new PersistentObjectToken(translationUnit.GetHashCode(), Guid.Empty);
 
             translationUnit.Origin = TranslationUnitOrigin.MachineTranslation;
-            int scorebase = 0;
             SearchResult searchResult = new SearchResult(translationUnit);
             searchResult.ScoringResult = new ScoringResult();
-            searchResult.ScoringResult.BaseScore = scorebase;
+            searchResult.ScoringResult.BaseScore = 0;
             translationUnit.ConfirmationLevel = Sdl.Core.Globalization.ConfirmationLevel.Draft;
 
             return searchResult;
@@ -266,8 +263,7 @@ namespace CyvaRex
             {
                 if (settings.Mode == SearchMode.ConcordanceSearch)
                 {
-                    Segment seg;
-                    seg = sr.MemoryTranslationUnit.SourceSegment;
+                    Segment seg = sr.MemoryTranslationUnit.SourceSegment;
                     // Tokens are rebuilt so the concordance ranges below can refer to text
                     // elements by index.
                     seg.Tokens = ConstructTokensForSegment(seg);
@@ -275,8 +271,7 @@ namespace CyvaRex
                 }
                 else if (settings.Mode == SearchMode.TargetConcordanceSearch)
                 {
-                    Segment seg;
-                    seg = sr.MemoryTranslationUnit.TargetSegment;
+                    Segment seg = sr.MemoryTranslationUnit.TargetSegment;
                     seg.Tokens = ConstructTokensForSegment(seg);
                     sr.ScoringResult.MatchingConcordanceRanges = ComputeConcordanceRanges(seg, searchString);
                 }
