@@ -21,12 +21,12 @@ namespace CyvaRex
         private SegmentVisitor _visitor;
         private List<List<string>> mt_list;
         private Common com;
-        private CyvaRexClient ac;
+        private CyvaRexClient client;
 
         public ListTranslationProviderLanguageDirection(ListTranslationProvider provider, LanguagePair languages)
         {
             this.com = new Common();
-            this.ac = new CyvaRexClient();
+            this.client = new CyvaRexClient();
             this._translationProvider = provider;
             this._languageDirection = languages;
             this._options = _translationProvider.Options;
@@ -73,19 +73,19 @@ namespace CyvaRex
             results.SourceSegment = segment.Duplicate();
             Segment mtseg = new Segment(this._languageDirection.TargetCulture);
 
-            string tgt = this._visitor.GetString();
+            string visitedText = this._visitor.GetString();
             // The source is sent with its tags as text; the tag placer in _CreateResult relies on
             // the suggestion carrying them back.
             string src = ReplaceTreatCharacter(segment.Duplicate().ToString());
 
             // A segment holding only tags or whitespace strips to empty and skips the service
             // call.
-            string stripTgt = com.StripTags(tgt).Trim();
+            string strippedText = com.StripTags(visitedText).Trim();
 
             if (settings.Mode == SearchMode.NormalSearch)
             {
 
-                if (stripTgt != "")
+                if (strippedText != "")
                 {
                     // Overwrites the caller's settings object, so the limit also applies to later
                     // use of the same settings.
@@ -100,11 +100,11 @@ namespace CyvaRex
                         // neither entry sends nothing.
                         if (this._options.Ignoretag == StringTable.Get(554))
                         {
-                            mt_list = this.ac.get_TUlist(this._options.appKey, this._options.appSecret, src, this._options.Sourcelangcode, this._options.Targetlangcode, this._options.Industry);
+                            mt_list = this.client.get_TUlist(this._options.appKey, this._options.appSecret, src, this._options.Sourcelangcode, this._options.Targetlangcode, this._options.Industry);
                         }
                         else if (this._options.Ignoretag == StringTable.Get(520))
                         {
-                            mt_list = this.ac.get_TUlist(this._options.appKey, this._options.appSecret, stripTgt, this._options.Sourcelangcode, this._options.Targetlangcode, this._options.Industry);
+                            mt_list = this.client.get_TUlist(this._options.appKey, this._options.appSecret, strippedText, this._options.Sourcelangcode, this._options.Targetlangcode, this._options.Industry);
                         }
                     }
 
@@ -117,13 +117,13 @@ namespace CyvaRex
                                     }
                                     else
                                     {
-                                        foreach (List<string> str in mt_list)
+                                        foreach (List<string> row in mt_list)
                                         {
                                             // Each suggestion gets a segment of its own, so its
                                             // fallback target holds only that suggestion.
                                             mtseg = new Segment(this._languageDirection.TargetCulture);
-                                            mtseg.Add(str[1]);
-                                            results.Add(_CreateResult(segment, mtseg, src, str[1]));
+                                            mtseg.Add(row[1]);
+                                            results.Add(_CreateResult(segment, mtseg, src, row[1]));
                                         }
                                     }
                 }
@@ -139,10 +139,10 @@ namespace CyvaRex
         }
 
         /// <summary>
-        /// Builds one draft machine-translation result with base score 0; nextTerm is the raw
-        /// suggestion text.
+        /// Builds one draft machine-translation result with base score 0 from the raw suggestion
+        /// text.
         /// </summary>
-        private SearchResult _CreateResult(Segment sourceSegment, Segment targetSegment, String sourceText, String nextTerm)
+        private SearchResult _CreateResult(Segment sourceSegment, Segment targetSegment, String sourceText, String suggestionText)
         {
             TranslationUnit translationUnit = new TranslationUnit();
             Segment s_segment = null;
@@ -156,9 +156,9 @@ namespace CyvaRex
                 translationUnit.SourceSegment = s_segment;
                 // When the tags cannot be placed into the suggestion, its plain segment is used
                 // instead.
-                if (tagPlacer.CheckTarget(nextTerm))
+                if (tagPlacer.CheckTarget(suggestionText))
                 {
-                    t_segment = tagPlacer.GetTaggedSegment(nextTerm).Duplicate();
+                    t_segment = tagPlacer.GetTaggedSegment(suggestionText).Duplicate();
                     translationUnit.TargetSegment = t_segment;
                 }
                 else
@@ -174,7 +174,7 @@ namespace CyvaRex
                 s_segment.Add(com.StripTags(sourceText));
                 translationUnit.SourceSegment = s_segment;
                 t_segment = new Segment();
-                t_segment.Add(com.StripTags(nextTerm));
+                t_segment.Add(com.StripTags(suggestionText));
                 translationUnit.TargetSegment = t_segment;
             }
 
